@@ -855,18 +855,6 @@ public class PlayerController : MonoBehaviour
 			GameObject.Find ("GBNHZshow").GetComponent <GBNHZshow>().ShowNow();
 			GameObject.Find ("LANRIDORFlurry").GetComponent <LANRIDORFlurry>().pSetEventStr("User Lose");
 		}
-		// speedTimer is decremented in two blocks, so a sprint lasts about half of its nominal 5
-		// seconds.
-		if (speedTimer > 0) 
-		{
-			speedTimer -= Time.deltaTime;
-		}
-		else
-		{
-			speedFocus = 1.0f;
-			speedTimer = 0.0f;
-		}
-
 		if(speedTimer>0)
 		{
 			speedTimer-=Time.deltaTime;
