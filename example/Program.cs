@@ -94,11 +94,9 @@ public static class Program
 	public static void Execute(string line)
 	{
 		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		float x = 0, y = 0;
-		int frames = 0;
-		if (w.Length == 3 && w[0] == "joy" && float.TryParse(w[1], out x) && float.TryParse(w[2], out y))
+		if (w.Length == 3 && w[0] == "joy" && float.TryParse(w[1], out float x) && float.TryParse(w[2], out float y))
 			gm.JoyPos = new Vector2(x, y);
-		else if (w.Length == 2 && w[0] == "wait" && int.TryParse(w[1], out frames))
+		else if (w.Length == 2 && w[0] == "wait" && int.TryParse(w[1], out int frames))
 			for (int i = 0; i < frames; i++) Frame();
 		else if (w.Length == 1 && (w[0] == "food" || w[0] == "water"))
 			Enter(pc.PTC, Thing(w[0], w[0]));
