@@ -876,9 +876,9 @@ public class PlayerController : MonoBehaviour
 		if(foodCurrent>foodMax) foodCurrent = foodMax;
 		if(dustCurrent>dustMax) dustCurrent = dustMax;
 
-		// Game logic runs only in gameState 0. Movement runs separately in FixedUpdate under the
+		// Game logic runs only in the Play state. Movement runs separately in FixedUpdate under the
 		// same check.
-		if((int)gm.gameState==0)
+		if(gm.gameState==GameState.Play)
 		{
 			UpdateStats();
 			AnimUpdate();
@@ -889,7 +889,7 @@ public class PlayerController : MonoBehaviour
 	}
 	public void FixedUpdate()
 	{
-		if((int)gm.gameState==0)
+		if(gm.gameState==GameState.Play)
 		{
 			UpdateMovement();
 		}
