@@ -865,10 +865,10 @@ public class PlayerController : MonoBehaviour
 			speedFocus = 1.0f;
 		}
 
-		barHealth.fillAmount = (float)healthCurrent / (float)healthMax;
-		barEnergy.fillAmount = (float)energyCurrent / (float)energyMax;
-		barFood.fillAmount = (float)foodCurrent / (float)foodMax;
-		barDust.fillAmount = (float)dustCurrent / (float)dustMax;
+		barHealth.fillAmount = (float)healthCurrent / healthMax;
+		barEnergy.fillAmount = (float)energyCurrent / energyMax;
+		barFood.fillAmount = (float)foodCurrent / foodMax;
+		barDust.fillAmount = (float)dustCurrent / dustMax;
 
 		// The bars are drawn before the values are clamped, so an overflow can show for one frame.
 		if(healthCurrent>healthMax) healthCurrent = healthMax;
