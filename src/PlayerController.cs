@@ -365,7 +365,7 @@ public class PlayerController : MonoBehaviour
 	{             
 		if (!this.inair) {
 			isJump=true;
-			jumpf=0.8f;
+			jumpf=jumptimer;
 			SoundPlay("soundJump");
 			player.GetComponent<Rigidbody> ().velocity = (trJump.position - player.transform.position) * jumpSpeed;
 			if (isJump) {
