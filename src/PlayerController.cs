@@ -45,7 +45,7 @@ public class PlayerController : MonoBehaviour
 	float attackf, attackfBack;
 	float tenergy;
 	bool swimbool;
-	float t,trft,oot,jumpf;
+	float foodTimer,trForwardTimer,oot,jumpf;
 	public float jumptimer;
 	public bool inair;
 	public Transform trJump;
@@ -575,10 +575,10 @@ public class PlayerController : MonoBehaviour
 		// trForward has its depth flattened for one frame each second, and is restored on the next
 		// call.
 		trForward.localScale = trforlocalscale;
-		trft+=Time.deltaTime;
-		if(trft>1f)
+		trForwardTimer+=Time.deltaTime;
+		if(trForwardTimer>1f)
 		{
-			trft = 0;
+			trForwardTimer = 0;
 			trForward.localScale = new Vector3(trforlocalscale.x,trforlocalscale.y,0.01f);
 		}
 
@@ -604,10 +604,10 @@ public class PlayerController : MonoBehaviour
 			gm.playerInfo.XP = 0;
 		}
 
-		t+=Time.deltaTime;
-		if (t > 4)
+		foodTimer+=Time.deltaTime;
+		if (foodTimer > 4)
 		{
-			t = 0;
+			foodTimer = 0;
 			foodCurrent-=2;
 			if(foodCurrent<=0)
 			{
