@@ -725,10 +725,8 @@ public class PlayerController : MonoBehaviour
 
 	public void WINWIN()
 	{
-		gm.playerInfo.XP = GetXP();
 		SoundPlay ("soundWin");
 		GameObject.Find ("GameMenu").SetActive (false);
-		gm.playerInfo.XP = GetXP();
 		gm.Win ();
 	}
 
